@@ -76,13 +76,14 @@ namespace GrapeCity.Installers.WijmoInstaller
                     //If the user is not online, it will show the home window with an error message
                     if (!GlobalOps.CheckIfOnInternet(Globals.ProductsXmlLink))
                     {
-                        // In silent mode a failed check opens no window and startup simply ends
-                        // here.
+                        // In silent mode a failed check writes the log and ends the program with
+                        // exit code 1.
                         if (Globals.InstallationUI == InstallUIMode.UI)
                         {
                             HomeWindow errorWindow = new HomeWindow(true);
                             errorWindow.Show();
                         }
+                        else { GlobalOps.WriteLog(); Shutdown(1); }
                         return;
                     }
 
@@ -95,6 +96,7 @@ namespace GrapeCity.Installers.WijmoInstaller
                             HomeWindow errorWindow = new HomeWindow(true);
                             errorWindow.Show();
                         }
+                        else { GlobalOps.WriteLog(); Shutdown(1); }
                         return;
                     }
 
@@ -109,6 +111,7 @@ namespace GrapeCity.Installers.WijmoInstaller
                             HomeWindow errorWindow = new HomeWindow(true);
                             errorWindow.Show();
                         }
+                        else { GlobalOps.WriteLog(); Shutdown(1); }
                         return;
                     }
 

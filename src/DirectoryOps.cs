@@ -228,7 +228,7 @@ internal static class DirectoryOps
                         {
                             Directory.CreateDirectory(d.SourceDir);
                             GlobalOps.AddToLog("Directory created " + d.SourceDir, "true");
-                            DirDeleted(null, System.EventArgs.Empty);
+                            DirCreated(null, System.EventArgs.Empty);
                         }
                     }
                     catch (Exception ex)

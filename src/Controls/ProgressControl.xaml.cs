@@ -118,9 +118,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Controls
             RegistryOps.UpdateJsIntelliSense(System.IO.Path.Combine(Misc.GetPgmFiles(), "VelteNor", "Wijmo", "Wijmo5", "Intellisense", "wijmo.intellisense.js"), "12.0", false);
             RegistryOps.UpdateJsIntelliSense(System.IO.Path.Combine(Misc.GetPgmFiles(), "VelteNor", "Wijmo", "Wijmo5", "Intellisense", "wijmo.intellisense.js"), "14.0", false);
 
-            // double.Parse uses the current culture, so a version string such as "6.1" may not
-            // parse where the decimal separator is a comma.
-            if (double.Parse(Misc.GetWindowsVersion()) > 6.0)
+            if (double.Parse(Misc.GetWindowsVersion(), System.Globalization.CultureInfo.InvariantCulture) > 6.0)
             {
                 try
                 {

@@ -47,9 +47,6 @@ namespace GrapeCity.Installers.WijmoInstaller.Controls
 
         private void cbSelect_Click(object sender, RoutedEventArgs e)
         {
-            // Click and Checked both raise TileChecked, so one user click that checks the box
-            // raises it twice, and a click that unchecks it also raises TileChecked.
-            TileChecked(sender, null);
         }
 
         private void cbSelect_Checked(object sender, RoutedEventArgs e)

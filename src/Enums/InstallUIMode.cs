@@ -8,7 +8,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Enums
         /// <summary>
         /// SILENT runs without showing the setup screens.
         /// </summary>
-        UIED,
+        UI,
         SILENT
     }
 }

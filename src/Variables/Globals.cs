@@ -28,7 +28,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Variables
         /// Defaults to a fresh install; HomeWindow reads this to choose the first page.
         /// </summary>
         internal static InstallMode InstallationMode = InstallMode.INSTALL;
-        internal static InstallUIMode InstallationUI = InstallUIMode.UIED;
+        internal static InstallUIMode InstallationUI = InstallUIMode.UI;
         internal static bool DisplayUnzipping = false;
 #endregion
 #region Product
