@@ -4,7 +4,7 @@ using GrapeCity.Installers.WijmoInstaller.Operations;
 using GrapeCity.Installers.WijmoInstaller.Variables;
 using System;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -54,7 +54,8 @@ namespace GrapeCity.Installers.WijmoInstaller.Pages
                     closeBtn.Visibility = Visibility.Visible;
                 });
             };
-            Task.Run(() => steps[0](progress));
+            // A thread of its own, so that an exception reaches App's unhandled-exception handler.
+            new Thread(() => steps[0](progress)).Start();
         }
     }
 }
