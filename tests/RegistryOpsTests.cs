@@ -63,18 +63,18 @@ namespace WijmoInstaller.Tests
         [Fact]
         public void UpdateJsIntelliSenseAddsTheFileOnceAndRemovesItAlone()
         {
-            const string groups = @"Software\Microsoft\VisualStudio\14.0\JavaScriptLanguageService\ReferenceGroups";
+            const string groups = @"Software\Microsoft\VisualStudio\98.0\JavaScriptLanguageService\ReferenceGroups";
             const string other = "/lib/other.js";
             string file = ProgramFiles + "/wijmo.intellisense.js";
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(groups))
                 key.SetValue("Implicit (Web)", other);
             try
             {
-                RegistryOps.UpdateJsIntelliSense(file, "14.0", true);
-                RegistryOps.UpdateJsIntelliSense(file, "14.0", true);
+                RegistryOps.UpdateJsIntelliSense(file, "98.0", true);
+                RegistryOps.UpdateJsIntelliSense(file, "98.0", true);
                 Assert.Equal(other + "|" + file, Registry.CurrentUser.OpenSubKey(groups).GetValue("Implicit (Web)"));
 
-                RegistryOps.UpdateJsIntelliSense(file, "14.0", false);
+                RegistryOps.UpdateJsIntelliSense(file, "98.0", false);
                 Assert.Equal(other, Registry.CurrentUser.OpenSubKey(groups).GetValue("Implicit (Web)"));
 
                 // A version without the key is skipped, not created.
@@ -83,7 +83,7 @@ namespace WijmoInstaller.Tests
             }
             finally
             {
-                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Microsoft\VisualStudio\14.0", false);
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Microsoft\VisualStudio\98.0", false);
             }
         }
     }
