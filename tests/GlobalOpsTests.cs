@@ -49,7 +49,7 @@ namespace WijmoInstaller.Tests
             Globals.ProductXml.Root.Element("Product").Add(XElement.Parse($"<Zip name=\"B.zip\" link=\"{missing}\" base=\"PgmFls\" val=\"B\" overwrite=\"true\" />"));
 
             Assert.False(GlobalOps.CheckProductLinks());
-            Assert.Contains(Globals.LogDocument.Root.Elements(), e => (string)e.Attribute("value") == missing);
+            Assert.Contains(Globals.LogDocument.Root.Elements(), e => (string)e.Attribute("key") == "Checking link " + missing && (string)e.Attribute("value") == "false");
         }
 
         [Fact]

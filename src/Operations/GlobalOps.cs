@@ -33,7 +33,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
         {
             lock (logLock)
             {
-                (pelem ?? Globals.LogDocument.Root).Add(new XElement("Log", new XAttribute("key", key ?? ""), new XAttribute("value", value ?? "")));
+                (pelem ?? Globals.LogDocument.Root).Add(new XElement("Log", new XAttribute("key", key), new XAttribute("value", value ?? "")));
             }
         }
 
@@ -121,15 +121,8 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
         internal static bool CheckProductLinks()
         {
             var links = Globals.ProductXml.Root.Descendants("Zip").Concat(Globals.ProductXml.Root.Elements("CommonMsi")).Select(e => e.Attribute("link").Value);
-            foreach (string link in links)
-            {
-                if (!CheckIfOnInternet(link))
-                {
-                    AddToLog("Product link unavailable", link);
-                    return false;
-                }
-            }
-            return true;
+            // CheckIfOnInternet logs the link that fails.
+            return links.All(CheckIfOnInternet);
         }
 
         /// <summary>

@@ -65,29 +65,27 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
         /// </summary>
         internal static void MakeBaseControlPanelEntry(bool remove)
         {
+            if (remove)
+            {
+                RemoveUninstallRegistry();
+                return;
+            }
             try
             {
-                if (remove)
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UninstallKey))
                 {
-                    Registry.LocalMachine.DeleteSubKeyTree(UninstallKey, false);
+                    key.SetValue("DisplayName", "VelteNor Wijmo");
+                    key.SetValue("DisplayVersion", GetCatalogueVersion());
+                    key.SetValue("Publisher", "VelteNor");
+                    // The copy that Misc.CopyExe makes.
+                    key.SetValue("UninstallString", "\"" + Path.Combine(Misc.GetProgramDataPath(), @"Package Cache\{D1B9EAD9-FDA0-4BA3-B6FF-6BCC8B9AFC8C}", "C1WijmoInstaller.exe") + "\" -u");
+                    key.SetValue("Licensed", Globals.Licensed.ToString());
                 }
-                else
-                {
-                    using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UninstallKey))
-                    {
-                        key.SetValue("DisplayName", "VelteNor Wijmo");
-                        key.SetValue("DisplayVersion", GetCatalogueVersion());
-                        key.SetValue("Publisher", "VelteNor");
-                        // The copy that Misc.CopyExe makes.
-                        key.SetValue("UninstallString", "\"" + Path.Combine(Misc.GetProgramDataPath(), @"Package Cache\{D1B9EAD9-FDA0-4BA3-B6FF-6BCC8B9AFC8C}", "C1WijmoInstaller.exe") + "\" -u");
-                        key.SetValue("Licensed", Globals.Licensed.ToString());
-                    }
-                }
-                GlobalOps.AddToLog(remove ? "Removing control panel entry" : "Making control panel entry", "true");
+                GlobalOps.AddToLog("Making control panel entry", "true");
             }
             catch (Exception ex)
             {
-                GlobalOps.AddToLog(remove ? "Removing control panel entry" : "Making control panel entry", "false");
+                GlobalOps.AddToLog("Making control panel entry", "false");
                 GlobalOps.AddToLog("Exception", ex.Message);
             }
         }
