@@ -146,8 +146,8 @@ namespace GrapeCity.Installers.WijmoInstaller
                     // Restart the app as adminstrator
                     // Get Path of the executing assembly
                     string filepath = Assembly.GetExecutingAssembly().Location;
-                    //Get arguments passed to the app
-                    string arguments = Environment.CommandLine;
+                    //Get arguments passed to the app, each quoted, without the program's own path
+                    string arguments = string.Join(" ", Array.ConvertAll(e.Args, arg => "\"" + arg + "\""));
                     // Create a process to rerun the app as adminstrator
                     ProcessStartInfo proc = new ProcessStartInfo(filepath, arguments);
                     // The runas verb only works through the shell, so UseShellExecute must be
@@ -158,6 +158,9 @@ namespace GrapeCity.Installers.WijmoInstaller
                     Process p = new Process();
                     p.EnableRaisingEvents = true;
                     p.StartInfo = proc;
+                    // The elevated copy must create the mutex anew, so this process gives it up first.
+                    _mutex.ReleaseMutex();
+                    _mutex.Close();
                     try
                     {
                         //Start the process

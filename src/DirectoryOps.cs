@@ -30,15 +30,15 @@ internal static class DirectoryOps
         if (!Directory.Exists(dir))
             return true;
 
-        // Every file and subfolder is renamed to a short numbered name first; if any rename fails
-        // the folder is left in place and false is returned.
-        if (!RenameDirectoryForDelete(dir))
-        {
-            GlobalOps.AddToLog("Delete directory " + dir, "false", pelem);
-            return false;
-        }
         try
         {
+            // Every file and subfolder is renamed to a short numbered name first; if any rename
+            // or listing fails the folder is left in place and false is returned.
+            if (!RenameDirectoryForDelete(dir))
+            {
+                GlobalOps.AddToLog("Delete directory " + dir, "false", pelem);
+                return false;
+            }
             Directory.Delete(dir, true);
             GlobalOps.AddToLog("Delete directory " + dir, "true", pelem);
             return true;
@@ -144,23 +144,23 @@ internal static class DirectoryOps
         foreach (DeletableDir d in Globals.DelDirs)
         {
             //Initializing our "thread result" variable to true, meaning that the deletion is a succes.
-            DelDirs.Add(d.DestDir, true);
+            // Tasks already started may write to the map, so each access until WaitAll takes its lock.
+            lock (DelDirs) DelDirs.Add(d.DestDir, true);
 
             try
             {
                 //We can try using a method which performs some neccessary operations before deleting a folder's content.
                 deleteTasks.Add(Task.Factory.StartNew(() =>
                     {
-                        // Tasks only overwrite values of keys that already exist and all keys are
-                        // added before WaitAll returns, so the map's layout does not change while
-                        // tasks run.
+                        // Tasks only overwrite values of keys that already exist; the loop may
+                        // still be adding keys, so the write takes the map's lock.
                         if (!DirectoryOps.DeleteDirectory(d.DestDir))
-                            DelDirs[d.DestDir] = false; 
+                            lock (DelDirs) DelDirs[d.DestDir] = false; 
                     }));
             }
             catch
             {
-                DelDirs[d.DestDir] = false;
+                lock (DelDirs) DelDirs[d.DestDir] = false;
             }
         }
         // Waits for every deletion so the result reflects all folders; an exception thrown inside
@@ -208,7 +208,11 @@ internal static class DirectoryOps
                 {
                     System.IO.Directory.Move(d.DestDir, d.SourceDir);
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    GlobalOps.AddToLog("Reverting folder " + d.SourceDir, "false");
+                    GlobalOps.AddToLog("Exception ", ex.Message);
+                }
             }
         }
     }

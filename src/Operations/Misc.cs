@@ -51,12 +51,11 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
         /// <returns></returns>
         internal static string SetUnknown(string val)
         {
-            if (!string.IsNullOrEmpty(val))
+            if (!string.IsNullOrWhiteSpace(val))
             {
                 return val.Trim();
             }
-            // Null, empty and whitespace-free inputs are treated differently: "  " is not empty,
-            // so it is trimmed and returned as "".
+            // Null, empty and whitespace-only inputs all give the Unknown text.
             return GlobalOps.GetResourceString("UNKN");
         }
 
@@ -245,6 +244,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                 {
                     slVersion = "";
                 }
+                localKey.Close();
             }
             return slVersion;
         }
@@ -383,6 +383,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                 {
                     path = "";
                 }
+                localKey.Close();
             }
             return path;
         }
@@ -408,6 +409,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                 {
                     path = "";
                 }
+                localKey.Close();
             }
             return path;
         }
@@ -433,6 +435,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                 {
                     path = "";
                 }
+                localKey.Close();
             }
             return path;
         }
@@ -458,6 +461,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                 {
                     path = "";
                 }
+                localKey.Close();
             }
             return path;
         }
@@ -593,10 +597,9 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                         {
                             if (skey == "Full")
                             {
-                                // Release is read from the v4 key itself, not from its Full
-                                // subkey. A result is reported only if that key carries a
-                                // non-empty Release.
-                                if (!string.IsNullOrEmpty(subKey.GetValue("Release", "").ToString()))
+                                // Release is read from the Full subkey. A result is reported
+                                // only if that key carries a non-empty Release.
+                                if (!string.IsNullOrEmpty(subKey.OpenSubKey(skey).GetValue("Release", "").ToString()))
                                 {
                                     net45status = "Installed";
                                     // This break exits only the inner loop, so the remaining v4
