@@ -20,9 +20,6 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
 
             int h = (int)Application.Current.MainWindow.Height;
             int w = (int)Application.Current.MainWindow.Width;
-            // This storyboard is never started; the animations run in their own storyboards, width
-            // first and then height.
-            Storyboard sb = new Storyboard { Duration = new Duration(new TimeSpan(0, 0, 0, 0, speedFactor)) };
             DoubleAnimation animationWidth = new DoubleAnimation(w, newWidth, new Duration(new TimeSpan(0, 0, 0, 0, speedFactor)));
             DoubleAnimation animationHeight = new DoubleAnimation(h, newHeight, new Duration(new TimeSpan(0, 0, 0, 0, speedFactor)));
             // Width animates first and height only starts once width completes, so one resize

@@ -240,7 +240,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                     // to "".
                     slVersion = localKey.GetValue("Version").ToString();
                 }
-                catch (Exception exe)
+                catch (Exception)
                 {
                     slVersion = "";
                 }
@@ -288,8 +288,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
         /// <returns></returns>
         public static string GetCommonFilesPath()
         {
-            var path = System.IO.Path.Combine(GetPgmFiles(), @"Common Files");
-            return path;
+            return System.IO.Path.Combine(GetPgmFiles(), @"Common Files");
         }
 
         /// <summary>
@@ -358,8 +357,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
         public static string GetSysFolder()
         {
             // On 64-bit machines this returns SysWOW64, the folder for 32-bit system binaries.
-            var systemFolderPath = CheckIf64() ? System.IO.Path.Combine(GetWinDirPath(), "SysWOW64") : System.IO.Path.Combine(GetWinDirPath(), "System32");
-            return systemFolderPath;
+            return CheckIf64() ? System.IO.Path.Combine(GetWinDirPath(), "SysWOW64") : System.IO.Path.Combine(GetWinDirPath(), "System32");
         }
 
         /// <summary>
@@ -379,7 +377,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                 {
                     path = localKey.GetValue("AppRoot").ToString();
                 }
-                catch (Exception exe)
+                catch (Exception)
                 {
                     path = "";
                 }
@@ -405,7 +403,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                 {
                     path = localKey.GetValue("AppRoot").ToString();
                 }
-                catch (Exception exe)
+                catch (Exception)
                 {
                     path = "";
                 }
@@ -431,7 +429,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                 {
                     path = localKey.GetValue("LocalStore").ToString();
                 }
-                catch (Exception exe)
+                catch (Exception)
                 {
                     path = "";
                 }
@@ -457,7 +455,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                 {
                     path = localKey.GetValue("LocalStore").ToString();
                 }
-                catch (Exception exe)
+                catch (Exception)
                 {
                     path = "";
                 }

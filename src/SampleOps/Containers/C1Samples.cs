@@ -41,15 +41,12 @@ namespace GrapeCity.Installers.WijmoInstaller.SampleOps.Containers
                     return "";
                 // Picks the single non-generic SerializeObject overload taking exactly one object;
                 // Single throws if none or several match, and that lands in the catch.
-                var mthdParameters = new[] { Type.GetType("System.Object") };
+                var mthdParameters = new[] { typeof(object) };
                 var mthds = (from i in t.GetMethods(BindingFlags.Static | BindingFlags.Public)
                              where i.Name.Equals("SerializeObject", StringComparison.InvariantCulture)
                              where !i.IsGenericMethod
                              where i.GetParameters().Select(a => a.ParameterType).SequenceEqual(mthdParameters)
                              select i).Single();
-                // Never true, since Single throws rather than returning null.
-                if (mthds == null)
-                    return "";
                 // Static method, so the target is null.
                 var output = mthds.Invoke(null, new object[] { samples });
                 if (output != null)
