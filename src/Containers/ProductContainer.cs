@@ -51,13 +51,13 @@ namespace GrapeCity.Installers.WijmoInstaller.Containers
     internal class ZipContainer
     {
         /// <summary>
-        /// ZpNm is the name of the zip file that should be extracted.
+        /// ZipName is the name of the zip file that should be extracted.
         /// </summary>
-        internal string ZpNm { get; set; }
+        internal string ZipName { get; set; }
         /// <summary>
-        /// XPath is the path where the ZpNm should be extracted.
+        /// ExtractPath is the path where the ZipName should be extracted.
         /// </summary>
-        internal string XPath { get; set; }
+        internal string ExtractPath { get; set; }
         /// <summary>
         /// Completed is set to true, if the files were extracted.
         /// </summary>
@@ -67,7 +67,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Containers
         /// </summary>
         internal bool Error { get; set; }
         /// <summary>
-        /// When true, extracted files replace existing ones at XPath.
+        /// When true, extracted files replace existing ones at ExtractPath.
         /// </summary>
         internal bool Overwrite { get; set; }
         /// <summary>

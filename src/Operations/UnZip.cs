@@ -26,8 +26,8 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
                             from zip in product.Elements("Zip")
                             select new ZipContainer
                             {
-                                ZpNm = zip.Attribute("name").Value,
-                                XPath = Path.Combine(Misc.GetDecodedBase(zip.Attribute("base").Value), zip.Attribute("val").Value),
+                                ZipName = zip.Attribute("name").Value,
+                                ExtractPath = Path.Combine(Misc.GetDecodedBase(zip.Attribute("base").Value), zip.Attribute("val").Value),
                                 Overwrite = bool.Parse(zip.Attribute("overwrite").Value),
                                 DownloadLoc = zip.Attribute("link").Value
                             }).ToList();
@@ -36,7 +36,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
             foreach (ZipContainer zip in Globals.Zips)
             {
                 // As in DirectoryOps, a bad base gives a relative path, which is skipped as done.
-                if (!Path.IsPathRooted(zip.XPath))
+                if (!Path.IsPathRooted(zip.ExtractPath))
                     zip.Completed = true;
                 else
                     Extract(sevenZip, zip);
@@ -49,22 +49,22 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
         {
             try
             {
-                string file = Path.Combine(Globals.TempDir, zip.ZpNm);
+                string file = Path.Combine(Globals.TempDir, zip.ZipName);
                 GlobalOps.DownloadFile(zip.DownloadLoc, file);
-                string arguments = $"x \"{file}\" -o\"{zip.XPath}\" -y " + (zip.Overwrite ? "-aoa" : "-aos");
+                string arguments = $"x \"{file}\" -o\"{zip.ExtractPath}\" -y " + (zip.Overwrite ? "-aoa" : "-aos");
                 ProcessStartInfo info = new ProcessStartInfo(sevenZip, arguments) { UseShellExecute = false, CreateNoWindow = !Globals.DisplayUnzipping };
                 using (Process process = Process.Start(info))
                 {
                     process.WaitForExit();
                     zip.Completed = process.ExitCode == 0;
                     zip.Error = !zip.Completed;
-                    GlobalOps.AddToLog("Unzipping " + zip.ZpNm + " to " + zip.XPath, "exit code " + process.ExitCode);
+                    GlobalOps.AddToLog("Unzipping " + zip.ZipName + " to " + zip.ExtractPath, "exit code " + process.ExitCode);
                 }
             }
             catch (Exception ex)
             {
                 zip.Error = true;
-                GlobalOps.AddToLog("Unzipping " + zip.ZpNm + " to " + zip.XPath, "false");
+                GlobalOps.AddToLog("Unzipping " + zip.ZipName + " to " + zip.ExtractPath, "false");
                 GlobalOps.AddToLog("Exception", ex.Message);
             }
         }
