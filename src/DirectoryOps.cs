@@ -100,13 +100,13 @@ internal static class DirectoryOps
     }
     internal static bool CreateTempDirectory(out string tempdir)
     {
-        string testtemp = string.Empty;
+        string attemptedDir = string.Empty;
         try
         {
             // A new GUID name keeps each run's temp folder apart from earlier runs and other
             // processes.
             tempdir = Path.Combine(Environment.GetEnvironmentVariable("temp"), Guid.NewGuid().ToString());
-            testtemp = tempdir;
+            attemptedDir = tempdir;
             Directory.CreateDirectory(tempdir);
             Globals.TempDir = tempdir;
             GlobalOps.AddToLog("Temp dir created @" + tempdir, "true");
@@ -114,17 +114,17 @@ internal static class DirectoryOps
         }
         catch (Exception Ex)
         {
-            // testtemp holds the path that was attempted so the failure log still names it; it
+            // attemptedDir holds the path that was attempted so the failure log still names it; it
             // stays empty if building the path itself threw.
-            GlobalOps.AddToLog("Temp dir created @" + testtemp, "false");
+            GlobalOps.AddToLog("Temp dir created @" + attemptedDir, "false");
             GlobalOps.AddToLog("Exception", Ex.Message);
             tempdir = string.Empty;
             return false;
         }
     }
-    internal static void PopulateDeletableDirs(System.Collections.Generic.List<System.Xml.Linq.XElement> dlNds)
+    internal static void PopulateDeletableDirs(System.Collections.Generic.List<System.Xml.Linq.XElement> delDirNodes)
     {
-        foreach (System.Xml.Linq.XElement node in dlNds)
+        foreach (System.Xml.Linq.XElement node in delDirNodes)
         {
             string dirBase = Misc.GetDecodedBase(node.Attribute("base").Value);
             // Each node must carry base, val, newval and type attributes; a missing one throws
@@ -138,14 +138,14 @@ internal static class DirectoryOps
     {
         //It is observed that deletion of files/folders is a time consuming process.
         //For this reason we will be multi threading the deletion process for our deletable directorie  
-        Dictionary<string, bool> DelDirs = new Dictionary<string, bool>();
+        Dictionary<string, bool> deleteResults = new Dictionary<string, bool>();
         List<Task> deleteTasks = new List<Task>();
 
         foreach (DeletableDir d in Globals.DelDirs)
         {
             //Initializing our "thread result" variable to true, meaning that the deletion is a succes.
             // Tasks already started may write to the map, so each access until WaitAll takes its lock.
-            lock (DelDirs) DelDirs.Add(d.DestDir, true);
+            lock (deleteResults) deleteResults.Add(d.DestDir, true);
 
             try
             {
@@ -155,19 +155,19 @@ internal static class DirectoryOps
                         // Tasks only overwrite values of keys that already exist; the loop may
                         // still be adding keys, so the write takes the map's lock.
                         if (!DirectoryOps.DeleteDirectory(d.DestDir))
-                            lock (DelDirs) DelDirs[d.DestDir] = false; 
+                            lock (deleteResults) deleteResults[d.DestDir] = false; 
                     }));
             }
             catch
             {
-                lock (DelDirs) DelDirs[d.DestDir] = false;
+                lock (deleteResults) deleteResults[d.DestDir] = false;
             }
         }
         // Waits for every deletion so the result reflects all folders; an exception thrown inside
         // a task is rethrown here as an AggregateException.
         Task.WaitAll(deleteTasks.ToArray());
 
-        if (DelDirs.Values.Any(p => p == false))
+        if (deleteResults.Values.Any(p => p == false))
             return false;
 
         return true;

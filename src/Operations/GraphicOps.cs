@@ -56,7 +56,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
             Storyboard.SetTarget(height, Application.Current.MainWindow);
             Storyboard.SetTargetProperty(height, new PropertyPath(FrameworkElement.HeightProperty));
             sb.Children.Add(height);
-            sb.Completed += (sender, e) => Sb_Completed(sender, e);
+            sb.Completed += (sender, e) => HeightStoryBoard_Completed(sender, e);
             sb.Begin();
         }
 
@@ -77,7 +77,7 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private static void Sb_Completed(object sender, EventArgs e)
+        private static void HeightStoryBoard_Completed(object sender, EventArgs e)
         {
             //Resetting Window position as it gets messed up after animation
             double windowWidth = Application.Current.MainWindow.Width;

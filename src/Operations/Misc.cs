@@ -489,12 +489,12 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
         /// <summary>
         /// Gets base path from given localized string
         /// </summary>
-        /// <param name="bsval"></param>
+        /// <param name="baseName"></param>
         /// <returns></returns>
-        public static string GetDecodedBase(string bsval)
+        public static string GetDecodedBase(string baseName)
         {
             var vs = new VSVersions();
-            switch (bsval)
+            switch (baseName)
             {
                 case "MyDocuments":
                     return Environment.GetFolderPath(Environment.SpecialFolder.Personal);
@@ -655,21 +655,21 @@ namespace GrapeCity.Installers.WijmoInstaller.Operations
         /// <summary>
         /// Touches a File
         /// </summary>
-        internal static void TouchFile(string flnm)
+        internal static void TouchFile(string fileName)
         {
             try
             {
-                if (Path.IsPathRooted(flnm) && File.Exists(flnm))
+                if (Path.IsPathRooted(fileName) && File.Exists(fileName))
                 {
                     // Only the last-write time changes, and the file contents are left as they
                     // are.
-                    File.SetLastWriteTimeUtc(flnm, DateTime.UtcNow);
-                    GlobalOps.AddToLog($"Touching File {flnm}", "true");
+                    File.SetLastWriteTimeUtc(fileName, DateTime.UtcNow);
+                    GlobalOps.AddToLog($"Touching File {fileName}", "true");
                 }
             }
             catch (Exception ex)
             {
-                GlobalOps.AddToLog($"Touching File {flnm}", "false");
+                GlobalOps.AddToLog($"Touching File {fileName}", "false");
                 GlobalOps.AddToLog("Exception", ex.Message);
             }
         }

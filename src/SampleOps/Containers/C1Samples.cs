@@ -35,20 +35,20 @@ namespace GrapeCity.Installers.WijmoInstaller.SampleOps.Containers
             try
             {
                 //get newtonsoft.json.resources
-                Assembly npAssebly = Assembly.Load(Resources.Newtonsoft_Json);
-                Type t = npAssebly.GetType("Newtonsoft.Json.JsonConvert");
+                Assembly jsonAssembly = Assembly.Load(Resources.Newtonsoft_Json);
+                Type t = jsonAssembly.GetType("Newtonsoft.Json.JsonConvert");
                 if (t == null)
                     return "";
                 // Picks the single non-generic SerializeObject overload taking exactly one object;
                 // Single throws if none or several match, and that lands in the catch.
-                var mthdParameters = new[] { typeof(object) };
-                var mthds = (from i in t.GetMethods(BindingFlags.Static | BindingFlags.Public)
-                             where i.Name.Equals("SerializeObject", StringComparison.InvariantCulture)
-                             where !i.IsGenericMethod
-                             where i.GetParameters().Select(a => a.ParameterType).SequenceEqual(mthdParameters)
-                             select i).Single();
+                var parameterTypes = new[] { typeof(object) };
+                var serializeMethod = (from i in t.GetMethods(BindingFlags.Static | BindingFlags.Public)
+                                       where i.Name.Equals("SerializeObject", StringComparison.InvariantCulture)
+                                       where !i.IsGenericMethod
+                                       where i.GetParameters().Select(a => a.ParameterType).SequenceEqual(parameterTypes)
+                                       select i).Single();
                 // Static method, so the target is null.
-                var output = mthds.Invoke(null, new object[] { samples });
+                var output = serializeMethod.Invoke(null, new object[] { samples });
                 if (output != null)
                     ret = output.ToString();
             }
